@@ -9,6 +9,7 @@ using UnityEngine;
 		
 		public void Awake(){
 			controller = (CharacterController)GetComponent(typeof(CharacterController));
+			Main();
 		}
 			
 		public void Update () {
@@ -30,8 +31,6 @@ using UnityEngine;
 		}
 	
 		public void Main () {
-			// Nothing in these files calls Main, so the repeating step timer only starts if
-			// something else does.
 			InvokeRepeating("Walking", stepdistance, stepdistance);
 		}
 		

@@ -148,6 +148,23 @@ public class Jobs {
 	}
 
 	[Fact]
+	public void FootstepsPlayBelowAWalkingPlayerOnly () {
+		Begin(1);
+		for (int i = 0; i < 8; i++) Scene.Frame(0.25f);
+		Assert.Empty(Scene.objects.Where(g => g.name == "One shot audio"));
+		for (int i = 0; i < 8; i++) {
+			Scene.Frame(0.25f);
+			game.controller.Move(new Vector3(0.25f, 0, 0));
+		}
+		GameObject[] steps = Scene.objects.Where(g => g.name == "One shot audio").ToArray();
+		Assert.Equal(3, steps.Length);
+		Assert.Equal(0.5f, steps[1].transform.position.x - steps[0].transform.position.x, 4);
+		Footsteps footsteps = (Footsteps)game.player.GetComponent(typeof(Footsteps));
+		Assert.Equal(-5, steps[2].transform.position.y);
+		Assert.Contains(steps[2].transform.audio.clip, footsteps.Steps);
+	}
+
+	[Fact]
 	public void MoveupRises () {
 		Begin(1);
 		GameObject shadow = Place(game.scaryshadows[1], 0, 100, 0);
