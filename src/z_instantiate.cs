@@ -63,7 +63,6 @@ public class z_instantiate : MonoBehaviour {
 		print("change height started");
 		var startfloor = currentfloor;
 		int positive = (int)Mathf.Round(Random.value);
-		// 2.4 is the full height; both branches below shrink it whatever positive holds.
 		if(controller.height == 2.4f) positive = 0; //makes sure only makes it smaller if at full height, since original height
 		print(positive);
 		var changecoeff = Random.value * 0.1f;
@@ -73,10 +72,10 @@ public class z_instantiate : MonoBehaviour {
 		while((currentfloor - startfloor) < duration){
 			
 			if(positive == 1){
+				controller.height = 2.4f + (currentfloor - startfloor) * changecoeff;
+			}else{
 				// Example: changecoeff 0.05 after 10 floors gives height 2.4 minus 0.5, which is
 				// 1.9.
-				controller.height = 2.4f - (currentfloor - startfloor) * changecoeff;
-			}else{
 				controller.height = 2.4f - (currentfloor - startfloor) * changecoeff;
 			}
 			controller.height = Mathf.Clamp(controller.height, 0, 2.4f);

@@ -63,6 +63,25 @@ public class Jobs {
 	}
 
 	[Fact]
+	public void ChangeHeightShrinksFromFullHeightAndGrowsBackWhenShrunk () {
+		Begin(3);
+		game.StartCoroutine(game.ChangeHeight());
+		Floors(1);
+		float step = 2.4f - game.controller.height;
+		Assert.True(step > 0);
+		Floors(15);
+		Assert.Equal(2.4f - 16 * step, game.controller.height, 4);
+
+		Begin(0);
+		game.controller.height = 1;
+		game.StartCoroutine(game.ChangeHeight());
+		for (int i = 0; i < 10; i++) {
+			Floors(1);
+			Assert.Equal(2.4f, game.controller.height);
+		}
+	}
+
+	[Fact]
 	public void ChangeFOVAtFiftyFiveOnlyWidensUpToEightyFive () {
 		Begin(3);
 		game.StartCoroutine(game.ChangeFOV());
