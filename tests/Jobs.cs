@@ -170,7 +170,7 @@ public class Jobs {
 	public void FootstepsPlayBelowAWalkingPlayerOnly () {
 		Begin(1);
 		for (int i = 0; i < 8; i++) Scene.Frame(0.25f);
-		Assert.Empty(Scene.objects.Where(g => g.name == "One shot audio"));
+		Assert.DoesNotContain(Scene.objects, g => g.name == "One shot audio");
 		for (int i = 0; i < 8; i++) {
 			Scene.Frame(0.25f);
 			game.controller.Move(new Vector3(0.25f, 0, 0));
