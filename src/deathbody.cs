@@ -29,8 +29,6 @@ public class deathbody : MonoBehaviour {
 		transform.LookAt(target);
 		Vector3 angles = transform.eulerAngles;
 		angles.x = 0;
-		transform.eulerAngles = angles;
-		angles = transform.eulerAngles;
 		angles.z = 0;
 		transform.eulerAngles = angles;
 		
