@@ -51,9 +51,9 @@ public class z_instantiate : MonoBehaviour {
 			
 			if(currentfloor>20){
 				// From floor 21, each new floor has a one in sixty chance to spawn death.
-				var randomr = (int)(Random.value * 60);
-				print(randomr);
-				if(randomr == 1) SpawnDeath(); //odds
+				var randomdeath = (int)(Random.value * 60);
+				print(randomdeath);
+				if(randomdeath == 1) SpawnDeath(); //odds
 			}
 		}
 		
