@@ -13,7 +13,7 @@ using UnityEngine;
 		}
 			
 		public void Update () {
-			// Squared speed avoids a square root; 0.15 squared equals roughly 0.39 units per
+			// Squared speed avoids a square root; 0.15 is the square of roughly 0.39 units per
 			// second.
 			if(controller.velocity.sqrMagnitude > 0.15f){
 				isWalking = true;
