@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // One class, so that the tests, which share the engine's static state, run one after another.
-public class Jobs {
+public class StaircaseTests {
 	const float floorheight = -7.025447f;
 	z_instantiate game;
 
